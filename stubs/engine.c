@@ -205,13 +205,14 @@ static void ExecutionContextHDRP_ExecuteTransparentSpecular_Injected(void *ectx)
     if (camera) pool_make(&textures, "RenderTexture", camera_resource(camera, "TransparentSpecularIndirect"));
 }
 
-#define CAMERA_TEXTURE(Getter, kind) static MonoObject *Getter(MonoObject *camera) \
-    { return pool_at(&textures, pool_find(&textures, camera_resource(camera, kind))); }
+static MonoObject *pooled_texture(const char *name) { return pool_at(&textures, pool_find(&textures, name)); }
+
+#define CAMERA_TEXTURE(Getter, kind) static MonoObject *Getter(MonoObject *camera) { return pooled_texture(camera_resource(camera, kind)); }
 CAMERA_TEXTURE(GetDiffuseIndirectTexture, "DiffuseIndirect")
 CAMERA_TEXTURE(GetSpecularIndirectTexture, "SpecularIndirect")
 CAMERA_TEXTURE(GetRoughSpecularIndirectTexture, "RoughSpecularIndirect")
 CAMERA_TEXTURE(GetTransparentSpecularIndirectTexture, "TransparentSpecularIndirect")
-static MonoObject *ExecutionContextURP_GetSkyboxCubemap(void) { return pool_at(&textures, pool_find(&textures, "SkyboxCubemap")); }
+static MonoObject *ExecutionContextURP_GetSkyboxCubemap(void) { return pooled_texture("SkyboxCubemap"); }
 
 static void DrawFullScreenDebug_Injected(MonoObject *target, void *ectx)
 {
