@@ -111,6 +111,7 @@ public class ModuleTests
         RunHDRP("Pool");
         var textures = Manager.pooledTextureNames;
         var index = System.Array.IndexOf(textures, "Pool/SpecularIndirect");
+        Assert.AreEqual("Pool/SpecularIndirect", Manager.GetTextureByIndex(index).name);
         Assert.AreSame(Manager.GetTextureByIndex(index), Manager.GetTextureByName("Pool/SpecularIndirect"));
         Assert.IsNull(Manager.GetTextureByIndex(textures.Length));
         Assert.IsNull(Manager.GetTextureByName("Pool/Unknown"));
