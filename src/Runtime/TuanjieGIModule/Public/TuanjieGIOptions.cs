@@ -55,5 +55,5 @@ namespace UnityEngine.TuanjieGI
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         public static extern float GetFloatOption(int id);
-        }
+    }
 }

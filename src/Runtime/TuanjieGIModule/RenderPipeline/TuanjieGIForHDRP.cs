@@ -77,5 +77,5 @@ namespace UnityEngine.TuanjieGI
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         private static extern void DrawFullScreenDebug_Injected(RenderTexture renderTarget, ref ExecutionContextHDRP ectx);
-        }
+    }
 }

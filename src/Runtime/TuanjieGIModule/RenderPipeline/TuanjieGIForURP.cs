@@ -62,5 +62,5 @@ namespace UnityEngine.TuanjieGI
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         private static extern void DrawFullScreenDebug_Injected(RenderTexture renderTarget, ref ExecutionContextURP ectx);
-        }
+    }
 }
